@@ -26,6 +26,7 @@ public class UniqueInputField : InputField
 
     private string initialPlaceholder;
 
+    [SerializeField]
     private int _uniqueGroup;
 
     /// <summary>

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part: registers the scenes, loads the Editor scene, then reads one command a line
+/// from standard input and runs one frame after each, until the input ends or the program quits.
+/// </summary>
+public class Program
+{
+    private readonly TextWriter output;
+
+    public Program(TextWriter output)
+    {
+        this.output = output;
+    }
+
+    public static void Main()
+    {
+        RegisterScenes();
+        Player.LoadFirstScene("Editor");
+        // The first frame is shown before any input is read.
+        Player.RunFrame();
+
+        Program program = new Program(Console.Out);
+        string line;
+        while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            program.Execute(line);
+        }
+    }
+
+    public static void RegisterScenes()
+    {
+        Player.RegisterScene("Editor", EditorScene.Build);
+        Player.RegisterScene("Aquarium", SimulationScenes.BuildAquarium);
+        Player.RegisterScene("Terrain", SimulationScenes.BuildTerrain);
+    }
+
+    /// <summary>
+    /// Runs one command: frames N, click NAME, type NAME TEXT, choose NAME OPTION, key KEY, hold KEY N,
+    /// mouse X Y, mouse NAME, press 0|1, release 0|1, scroll DY, screen, quit.
+    /// </summary>
+    public void Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return;
+        }
+        try
+        {
+            Run(words[0], words.Skip(1).ToArray());
+        }
+        catch (Exception exception) when (exception is FormatException || exception is ArgumentException || exception is IndexOutOfRangeException)
+        {
+            output.WriteLine("Cannot do '" + line.Trim() + "': " + exception.Message);
+            Player.RunFrame();
+        }
+    }
+
+    private void Run(string command, string[] arguments)
+    {
+        switch (command)
+        {
+            case "frames":
+                for (int i = int.Parse(arguments[0]); i > 0; i--)
+                {
+                    Player.RunFrame();
+                }
+                break;
+            case "click":
+                Selectable clicked = Find<Selectable>(arguments[0], selectable => selectable is IPointerClickHandler);
+                Player.RunFrame(() => Click(clicked));
+                break;
+            case "type":
+                InputField field = Find<InputField>(arguments[0]);
+                string text = arguments.Length > 1 ? arguments[1] : string.Empty;
+                Player.RunFrame(() =>
+                {
+                    field.text = text;
+                    field.onEndEdit.Invoke(field.text);
+                });
+                break;
+            case "choose":
+                Dropdown dropdown = Find<Dropdown>(arguments[0]);
+                int option = dropdown.options.FindIndex(data => data.text == arguments[1]);
+                if (option < 0)
+                {
+                    throw new ArgumentException(arguments[0] + " has no option " + arguments[1]);
+                }
+                Player.RunFrame(() => dropdown.value = option);
+                break;
+            case "key":
+                Player.SetKey(arguments[0], true);
+                Player.RunFrame();
+                Player.SetKey(arguments[0], false);
+                Player.RunFrame();
+                break;
+            case "hold":
+                Player.SetKey(arguments[0], true);
+                for (int i = int.Parse(arguments[1]); i > 0; i--)
+                {
+                    Player.RunFrame();
+                }
+                Player.SetKey(arguments[0], false);
+                Player.RunFrame();
+                break;
+            case "mouse":
+                if (arguments.Length == 2)
+                {
+                    Player.SetMousePosition(new Vector2(Number(arguments[0]), Number(arguments[1])));
+                }
+                else
+                {
+                    Player.SetMousePosition(Player.ScreenRect((RectTransform)Find<Component>(arguments[0]).transform).center);
+                }
+                Player.RunFrame();
+                break;
+            case "press":
+            case "release":
+                Player.SetMouseButton(int.Parse(arguments[0]), command == "press");
+                Player.RunFrame();
+                break;
+            case "scroll":
+                Player.Scroll(new Vector2(0, Number(arguments[0])));
+                Player.RunFrame();
+                break;
+            case "screen":
+                PrintScreen();
+                Player.RunFrame();
+                break;
+            case "quit":
+                Application.Quit();
+                break;
+            default:
+                output.WriteLine("Unknown command: " + command);
+                Player.RunFrame();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// As the engine clicks: the object becomes the selection, then it handles the click.
+    /// </summary>
+    private static void Click(Selectable selectable)
+    {
+        EventSystem.current?.SetSelectedGameObject(selectable.gameObject);
+        ((IPointerClickHandler)selectable).OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    /// <summary>
+    /// The active object holding a T whose name, or the text it shows itself (a list item's label), is
+    /// NAME; NAME#2 is the second of them in hierarchy order.
+    /// </summary>
+    private static T Find<T>(string name, Func<T, bool> fits = null)
+    {
+        string[] parts = name.Split('#');
+        int wanted = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+        foreach (GameObject gameObject in Player.HierarchyOrder())
+        {
+            T component = gameObject.GetComponent<T>();
+            Text label = gameObject.GetComponent<Text>();
+            bool named = gameObject.name == parts[0] || (label != null && label.text == parts[0]);
+            if (named && gameObject.activeInHierarchy && component != null && (fits == null || fits(component)) && --wanted == 0)
+            {
+                return component;
+            }
+        }
+        throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// For every enabled canvas its active texts, input fields, toggles, dropdowns and sliders, in
+    /// hierarchy order; during a simulation the camera's position and what was drawn.
+    /// </summary>
+    private void PrintScreen()
+    {
+        List<GameObject> hierarchy = Player.HierarchyOrder();
+        HashSet<Graphic> placeholders = new HashSet<Graphic>(hierarchy.Select(o => o.GetComponent<InputField>()).Where(f => f != null).Select(f => f.placeholder));
+        foreach (GameObject gameObject in hierarchy)
+        {
+            Canvas canvas = gameObject.GetComponent<Canvas>();
+            if (canvas != null && canvas.isActiveAndEnabled)
+            {
+                output.WriteLine("== " + gameObject.name);
+            }
+            if (!gameObject.activeInHierarchy || !OnEnabledCanvas(gameObject.transform))
+            {
+                continue;
+            }
+            string shown = Shown(gameObject, placeholders);
+            if (shown.Length > 0)
+            {
+                output.WriteLine(new string(' ', 2 * Depth(gameObject.transform)) + gameObject.name + ":" + shown);
+            }
+        }
+
+        if (SwarmManager.Instance != null && Camera.main != null)
+        {
+            output.WriteLine("Camera: " + Camera.main.transform.position);
+            foreach (IGrouping<int, GLBatch> mode in Player.LastFrameDrawn.GroupBy(batch => batch.Mode).OrderBy(group => group.Key))
+            {
+                string colours = string.Join(", ", mode.GroupBy(batch => batch.Color.ToString()).Select(colour => colour.Key + " x" + colour.Count()));
+                output.WriteLine("Drawn " + ModeName(mode.Key) + ": " + mode.Count() + " shapes, " + mode.Sum(batch => batch.VertexCount) + " vertices (" + colours + ")");
+            }
+        }
+    }
+
+    private static string Shown(GameObject gameObject, HashSet<Graphic> placeholders)
+    {
+        string shown = string.Empty;
+        Text text = gameObject.GetComponent<Text>();
+        if (text != null && text.enabled && !placeholders.Contains(text))
+        {
+            shown += " \"" + text.text.Replace("\r\n", " | ") + "\"";
+        }
+        InputField field = gameObject.GetComponent<InputField>();
+        if (field != null)
+        {
+            shown += field.text.Length > 0 ? " " + field.text : " [" + field.placeholder.GetComponent<Text>().text + "]";
+        }
+        Toggle toggle = gameObject.GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            shown += toggle.isOn ? " (on)" : " (off)";
+        }
+        Dropdown dropdown = gameObject.GetComponent<Dropdown>();
+        if (dropdown != null)
+        {
+            string chosen = dropdown.options.Count > 0 ? dropdown.options[dropdown.value].text : string.Empty;
+            shown += " <" + chosen + "> of {" + string.Join(", ", dropdown.options.Select(data => data.text)) + "}";
+        }
+        Slider slider = gameObject.GetComponent<Slider>();
+        if (slider != null)
+        {
+            shown += " " + slider.value.ToString(CultureInfo.InvariantCulture) + " in [" + slider.minValue.ToString(CultureInfo.InvariantCulture) + ", " + slider.maxValue.ToString(CultureInfo.InvariantCulture) + "]";
+        }
+        return shown;
+    }
+
+    private static bool OnEnabledCanvas(Transform transform)
+    {
+        for (Transform ancestor = transform; ancestor != null; ancestor = ancestor.parent)
+        {
+            Canvas canvas = ancestor.GetComponent<Canvas>();
+            if (canvas != null)
+            {
+                return canvas.enabled;
+            }
+        }
+        return false;
+    }
+
+    private static int Depth(Transform transform)
+    {
+        return transform.parent == null ? 0 : Depth(transform.parent) + 1;
+    }
+
+    private static string ModeName(int mode)
+    {
+        return mode == GL.LINES ? "lines" : mode == GL.TRIANGLES ? "triangles" : mode == GL.QUADS ? "quads" : "mode " + mode;
+    }
+}
