@@ -78,19 +78,23 @@ namespace UnityEngine
         /// <summary>The first component of type T on an active object.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>Every component of type T on active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
             foreach (GameObject gameObject in Player.HierarchyOrder())
             {
-                if (!gameObject.activeInHierarchy)
+                T component = gameObject.GetComponent<T>();
+                if (gameObject.activeInHierarchy && component != null)
                 {
-                    continue;
-                }
-                T found = gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
+                    found.Add(component);
                 }
             }
-            return null;
+            return found.ToArray();
         }
 
         /// <summary>
