@@ -109,7 +109,8 @@ public static class EditorScene
 
         RawScenarioDefinition.ScenarioDefinition defaults = new RawScenarioDefinition.ScenarioDefinition();
         Transform environmentPanel = SceneKit.UI("EnvironmentPanel", root, 20, 80, 1880, ButtonHeight).transform;
-        MakeField<UniqueInputField>("ScenarioName", environmentPanel, defaults.scenarioName, 0, 0, 400, ButtonHeight);
+        // A unique group of its own (2), so that a swarm may bear the scenario's name.
+        MakeField<UniqueInputField>("ScenarioName", environmentPanel, defaults.scenarioName, 0, 0, 400, ButtonHeight).UniqueGroup = 2;
         MakeDropdown("Scene", environmentPanel, 420, 0, 200, ButtonHeight, "Aquarium", "Terrain");
 
         NumberSlider simulationSpeed = SceneKit.UI<NumberSlider>("SimulationSpeed", environmentPanel, 640, 0, 290, ButtonHeight);

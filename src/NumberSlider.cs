@@ -8,8 +8,6 @@ public class NumberSlider : MonoBehaviour
 	[SerializeField] private int fieldDecimalPrecision = 1;
 	private int convertFactor;
 	
-	private bool ignoreNext;
-	
 	private void Start()
 	{
 		// Precision 1 gives a factor of 10, so a slider value of 3.14 is shown as 3.1.
@@ -19,11 +17,6 @@ public class NumberSlider : MonoBehaviour
 	
 	public void OnSliderChanged()
 	{
-		if (ignoreNext) {
-			ignoreNext = false;
-			return;
-		}
-		
 		float effectiveVal = Mathf.Round(slider.value * convertFactor) / convertFactor;
 		inputField.text = effectiveVal.ToString();
 	}
@@ -35,10 +28,10 @@ public class NumberSlider : MonoBehaviour
 		float finalVal = Mathf.Min(val, slider.maxValue);
 		finalVal = Mathf.Max(finalVal, slider.minValue);
 		
-		// Setting slider.value raises OnSliderChanged. This flag keeps that call from overwriting
-		// the text just entered.
-		ignoreNext = true;
+		// Setting slider.value raises OnSliderChanged only when the value changes, so the field is
+		// shown the clamped value here as well.
 		slider.value = finalVal;
+		OnSliderChanged();
 	}
 	
 	public float GetValue()

@@ -171,6 +171,8 @@ public class SettingsMenuManager : MonoBehaviour
         }
         while (refreshRateOptions.Items.Count > groupedResolutionOptions.Count) 
         {
+            // RemoveItem removes only the option that is on.
+            refreshRateOptions.Items[0].GetComponent<Toggle>().isOn = true;
             refreshRateOptions.RemoveItem();
         }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
         internal static List<GLBatch> batches = new List<GLBatch>();
         private static GLBatch current;
         private static Color currentColor = UnityEngine.Color.white;
-        private static int matrixDepth;
 
         public static void Begin(int mode)
         {
@@ -48,14 +47,13 @@ namespace UnityEngine
             current = null;
         }
 
+        /// <summary>Vertices are recorded in world space as given, so there is no matrix to keep.</summary>
         public static void PushMatrix()
         {
-            matrixDepth++;
         }
 
         public static void PopMatrix()
         {
-            matrixDepth--;
         }
     }
 
