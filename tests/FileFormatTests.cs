@@ -114,6 +114,5 @@ public class FileFormatTests : Harness
         raw.swarmDefinitions[0].populationSize = "20";
         raw.swarmDefinitions[0].enable3DMovement = "yes";
         Assert.False(new ParsedScenarioDefinition.ScenarioDefinition().ParseRaw(raw));
-
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Host: runs one frame. The events (clicks, typing) are handed on after the pending Starts and
-        /// before the Updates, as the event system does.
+        /// before the Updates, as the event system does; what they throw is logged, as a script's is.
         /// </summary>
         public static void RunFrame(Action events = null)
         {
@@ -65,7 +65,14 @@ namespace UnityEngine
                 }
             }
 
-            events?.Invoke();
+            try
+            {
+                events?.Invoke();
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
+            }
 
             SendToRunning("Update");
 
@@ -123,12 +130,6 @@ namespace UnityEngine
         public static void Scroll(Vector2 delta)
         {
             Input.mouseScrollDelta = delta;
-        }
-
-        /// <summary>Host: the display's modes and the current one.</summary>
-        public static void SetDisplay(Resolution[] modes, Resolution current, bool fullScreen)
-        {
-            Screen.SetDisplay(modes, current, fullScreen);
         }
 
         /// <summary>Host: the rectangle a UI object covers on the screen, in pixels.</summary>

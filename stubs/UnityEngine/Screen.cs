@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: Screen and Resolution; the display's modes are the host's to set
-// (Player.SetDisplay).
+// Stand-in for the Unity engine: Screen and Resolution, a display with a few modes.
 namespace UnityEngine
 {
     public struct Resolution
@@ -51,13 +50,6 @@ namespace UnityEngine
         {
             current = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate };
             fullScreen = fullscreen;
-        }
-
-        internal static void SetDisplay(Resolution[] displayModes, Resolution currentMode, bool isFullScreen)
-        {
-            modes = (Resolution[])displayModes.Clone();
-            current = currentMode;
-            fullScreen = isFullScreen;
         }
 
         /// <summary>A display of 1280 x 720 to 1920 x 1080, running at 1920 x 1080, 60 Hz, full screen.</summary>
