@@ -174,7 +174,8 @@ Relation Definition: Afraid
     [Fact]
     public void RelationsAreAddedAndDeletedWithUniqueNamesAndTheDropdownsFollow()
     {
-        Do("click Button_Create", "click Button_Add", "frames 2", "click Button_EditRelations", "click Button_Add", "frames 2");
+        // Swarm and relation names are kept unique apart: a swarm may bear a relation's name.
+        Do("click Button_Create", "click Button_Add", "frames 2", "type SwarmName Social", "click Button_EditRelations", "click Button_Add", "frames 2");
         string relations = Do("type RelationName#9 Social", "click RelationItem(Clone)", "click Button_Delete", "frames 2", "screen");
         Assert.Contains("== RelationEditor", relations);
         Assert.Contains("RelationName: Social_2", relations);
@@ -182,6 +183,7 @@ Relation Definition: Afraid
 
         string editor = Do("click Button_BackToEditor", "frames 1", "screen");
         Assert.Contains("== SwarmEditor", editor);
+        Assert.Contains("SwarmName: Social\n", editor);
         Assert.Contains("Relation: <Social> of {Social, Antisocial, Dislike, Frightened, Aggression, Obstacle, Irresistable Desire, Social_2}", editor);
     }
 
@@ -238,7 +240,7 @@ Relation Definition: Afraid
     }
 
     [Fact]
-    public void SettingsListTheDisplayModesAndSaveAppliesTheChoice()
+    public async Task SettingsListTheDisplayModesAndSaveAppliesTheChoice()
     {
         string settings = Do("click Button_Settings", "frames 1", "screen");
         Assert.Contains("Toggle_Fullscreen: (on)", settings);
@@ -246,7 +248,8 @@ Relation Definition: Afraid
         Assert.Contains("OptionItem(Clone): (off)\n        Text: \"120 Hz.\"\n      OptionItem(Clone): (on)\n        Text: \"60 Hz.\"\n", settings);
 
         // To 1600 x 900 and back, and there again, where the rates of 1920 x 1080 make way for its one.
-        Assert.True(Task.Run(() => Do("click OptionItem(Clone)#2", "frames 2", "click OptionItem(Clone)#1", "frames 2", "click OptionItem(Clone)#2", "frames 2")).Wait(10000));
+        Task switching = Task.Run(() => Do("click OptionItem(Clone)#2", "frames 2", "click OptionItem(Clone)#1", "frames 2", "click OptionItem(Clone)#2", "frames 2"));
+        Assert.Same(switching, await Task.WhenAny(switching, Task.Delay(10000)));
         settings = Do("click OptionItem(Clone)#4", "click Toggle_Fullscreen", "frames 1", "screen");
         Assert.Contains("OptionItem(Clone): (on)\n        Text: \"60 Hz.\"\n", settings);
         Assert.DoesNotContain("120 Hz.", settings);
