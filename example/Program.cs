@@ -118,7 +118,7 @@ public class Program
                 }
                 else
                 {
-                    Player.SetMousePosition(Player.ScreenRect((RectTransform)Find<Component>(arguments[0]).transform).center);
+                    Player.SetMousePosition(Player.ScreenRect(Find<RectTransform>(arguments[0])).center);
                 }
                 Player.RunFrame();
                 break;
