@@ -104,16 +104,14 @@ namespace UnityEngine
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            int index = (int)axis;
-            float parentSize = index == 0 ? ParentSize().x : ParentSize().y;
-            float anchorSpan = index == 0 ? m_AnchorMax.x - m_AnchorMin.x : m_AnchorMax.y - m_AnchorMin.y;
-            if (index == 0)
+            Vector2 anchoredSize = Scale(ParentSize(), m_AnchorMax - m_AnchorMin);
+            if (axis == Axis.Horizontal)
             {
-                m_SizeDelta.x = size - parentSize * anchorSpan;
+                m_SizeDelta.x = size - anchoredSize.x;
             }
             else
             {
-                m_SizeDelta.y = size - parentSize * anchorSpan;
+                m_SizeDelta.y = size - anchoredSize.y;
             }
         }
 
