@@ -5,9 +5,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Builds the "Editor" scene in code: the application object (LiquidSwarmApplication, IOManager,
-/// EditorOverseer), the event system and the five menu canvases, with the objects the editor scripts
-/// look up by name and the item prefabs of their lists. Awake runs after Build returns.
+/// Builds the "Editor" scene in code: the application object (LiquidSwarmApplication), the editor's
+/// managers (IOManager, EditorOverseer), the event system and the five menu canvases, with the objects
+/// the editor scripts look up by name and the item prefabs of their lists. Awake runs after Build returns.
 /// </summary>
 public static class EditorScene
 {
@@ -17,11 +17,13 @@ public static class EditorScene
 
     public static void Build()
     {
-        // First root: its Awake (IOManager, then EditorOverseer) runs before anything under the canvases.
-        GameObject application = new GameObject("LiquidSwarmApplication");
-        application.AddComponent<LiquidSwarmApplication>();
-        application.AddComponent<IOManager>();
-        EditorOverseer overseer = application.AddComponent<EditorOverseer>();
+        // The application persists across scene loads on a root of its own; the editor's managers,
+        // replaced with each load, wake next (IOManager, then EditorOverseer), before anything under
+        // the canvases.
+        new GameObject("LiquidSwarmApplication").AddComponent<LiquidSwarmApplication>();
+        GameObject editorManagers = new GameObject("EditorManagers");
+        editorManagers.AddComponent<IOManager>();
+        EditorOverseer overseer = editorManagers.AddComponent<EditorOverseer>();
 
         GameObject eventSystem = new GameObject("EventSystem");
         eventSystem.AddComponent<EventSystem>();
@@ -108,7 +110,8 @@ public static class EditorScene
         }
 
         RawScenarioDefinition.ScenarioDefinition defaults = new RawScenarioDefinition.ScenarioDefinition();
-        Transform environmentPanel = SceneKit.UI("EnvironmentPanel", root, 20, 80, 1880, ButtonHeight).transform;
+        // Far enough below the buttons that Shift+Tab goes back along the row before it climbs to them.
+        Transform environmentPanel = SceneKit.UI("EnvironmentPanel", root, 20, 140, 1880, ButtonHeight).transform;
         // A unique group of its own (2), so that a swarm may bear the scenario's name.
         MakeField<UniqueInputField>("ScenarioName", environmentPanel, defaults.scenarioName, 0, 0, 400, ButtonHeight).UniqueGroup = 2;
         MakeDropdown("Scene", environmentPanel, 420, 0, 200, ButtonHeight, "Aquarium", "Terrain");
@@ -126,7 +129,7 @@ public static class EditorScene
         speedField.onEndEdit.AddListener(text => simulationSpeed.OnInputFieldChanged());
 
         // Well below the environment row, so that Tab goes along that row before it drops to the swarms.
-        InteractiveDynamicList swarmList = MakeList<InteractiveDynamicList>("SwarmList", root, 20, 200, 1400, 860, UIList.UIListDirection.Vertical, 10);
+        InteractiveDynamicList swarmList = MakeList<InteractiveDynamicList>("SwarmList", root, 20, 260, 1400, 800, UIList.UIListDirection.Vertical, 10);
         swarmList.gameObject.AddComponent<ToggleGroup>();
         return swarmList;
     }

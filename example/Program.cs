@@ -43,19 +43,19 @@ public class Program
     }
 
     /// <summary>
-    /// Runs one command: frames N, click NAME, type NAME TEXT, choose NAME OPTION, key KEY, hold KEY N,
-    /// mouse X Y, mouse NAME, press 0|1, release 0|1, scroll DY, screen, quit.
+    /// Runs one command: frames N, click NAME, type NAME TEXT, choose NAME OPTION, slide NAME VALUE,
+    /// key KEY, hold KEY N, mouse X Y, mouse NAME, press 0|1|KEY, release 0|1|KEY, scroll DY, screen, quit.
     /// </summary>
     public void Execute(string line)
     {
-        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
         {
             return;
         }
         try
         {
-            Run(words[0], words.Skip(1).ToArray());
+            Run(words[0], words.Length > 1 ? words[1].Trim() : string.Empty);
         }
         catch (Exception exception) when (exception is FormatException || exception is ArgumentException || exception is IndexOutOfRangeException)
         {
@@ -64,8 +64,14 @@ public class Program
         }
     }
 
-    private void Run(string command, string[] arguments)
+    /// <summary>
+    /// The rest of the line is one name for click, key and mouse; NAME and the rest for type and
+    /// choose; all but the last word for hold and slide.
+    /// </summary>
+    private void Run(string command, string rest)
     {
+        string[] arguments = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        int lastSpace = rest.LastIndexOf(' ');
         switch (command)
         {
             case "frames":
@@ -75,7 +81,7 @@ public class Program
                 }
                 break;
             case "click":
-                Selectable clicked = Find<Selectable>(arguments[0], selectable => selectable is IPointerClickHandler);
+                Selectable clicked = Find<Selectable>(rest, selectable => selectable is IPointerClickHandler);
                 Player.RunFrame(() => Click(clicked));
                 break;
             case "type":
@@ -97,34 +103,49 @@ public class Program
                 Player.RunFrame(() => dropdown.value = option);
                 break;
             case "key":
-                Player.SetKey(arguments[0], true);
+                Player.SetKey(rest, true);
                 Player.RunFrame();
-                Player.SetKey(arguments[0], false);
+                Player.SetKey(rest, false);
                 Player.RunFrame();
                 break;
             case "hold":
-                Player.SetKey(arguments[0], true);
-                for (int i = int.Parse(arguments[1]); i > 0; i--)
+                string held = rest.Substring(0, lastSpace);
+                Player.SetKey(held, true);
+                for (int i = int.Parse(rest.Substring(lastSpace + 1)); i > 0; i--)
                 {
                     Player.RunFrame();
                 }
-                Player.SetKey(arguments[0], false);
+                Player.SetKey(held, false);
                 Player.RunFrame();
                 break;
+            case "slide":
+                Slider slider = Find<Slider>(rest.Substring(0, lastSpace));
+                float value = Number(rest.Substring(lastSpace + 1));
+                Player.RunFrame(() => slider.value = value);
+                break;
             case "mouse":
-                if (arguments.Length == 2)
+                string[] point = rest.Split(' ');
+                if (point.Length == 2 && point.All(word => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
                 {
-                    Player.SetMousePosition(new Vector2(Number(arguments[0]), Number(arguments[1])));
+                    Player.SetMousePosition(new Vector2(Number(point[0]), Number(point[1])));
                 }
                 else
                 {
-                    Player.SetMousePosition(Player.ScreenRect(Find<RectTransform>(arguments[0])).center);
+                    Player.SetMousePosition(Player.ScreenRect(Find<RectTransform>(rest)).center);
                 }
                 Player.RunFrame();
                 break;
             case "press":
             case "release":
-                Player.SetMouseButton(int.Parse(arguments[0]), command == "press");
+                // 0 and 1 are the mouse buttons; anything else names a key, held from press to release.
+                if (int.TryParse(rest, out int button))
+                {
+                    Player.SetMouseButton(button, command == "press");
+                }
+                else
+                {
+                    Player.SetKey(rest, command == "press");
+                }
                 Player.RunFrame();
                 break;
             case "scroll":
@@ -182,7 +203,8 @@ public class Program
 
     /// <summary>
     /// For every enabled canvas its active texts, input fields, toggles, dropdowns and sliders, in
-    /// hierarchy order; during a simulation the camera's position and what was drawn.
+    /// hierarchy order, and the selected object; during a simulation the camera's position and what was
+    /// drawn.
     /// </summary>
     private void PrintScreen()
     {
@@ -200,6 +222,10 @@ public class Program
                 continue;
             }
             string shown = Shown(gameObject, placeholders);
+            if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
+            {
+                shown += " (selected)";
+            }
             if (shown.Length > 0)
             {
                 output.WriteLine(new string(' ', 2 * Depth(gameObject.transform)) + gameObject.name + ":" + shown);

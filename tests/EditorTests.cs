@@ -321,8 +321,17 @@ Relation Definition: Afraid
         Assert.Equal("Scene", EventSystem.current.currentSelectedGameObject.name);
         Do("key tab");
         Assert.Equal("Slider", EventSystem.current.currentSelectedGameObject.name);
-        Player.SetKey("left shift", true);
-        Do("key tab");
-        Assert.Equal("Scene", EventSystem.current.currentSelectedGameObject.name);
+    }
+
+    [Fact]
+    public void ShiftTabGoesBackAndTheMainMenuReturnsWithTheEditorsManagers()
+    {
+        Do("click Button_Create", "click Button_Save", "frames 2");
+        Assert.True(IOManager.Instance != null && EditorOverseer.Instance != null);
+
+        string first = Do("click New Scenario_1", "click Button_Edit", "frames 2", "click ScenarioName", "screen");
+        Assert.Contains("ScenarioName: New Scenario_1 (selected)", first);
+        Assert.NotEqual(first, Do("key tab", "screen"));
+        Assert.Equal(first, Do("press left shift", "key tab", "release left shift", "screen"));
     }
 }
