@@ -8,6 +8,8 @@ public class NumberSlider : MonoBehaviour
 	[SerializeField] private int fieldDecimalPrecision = 1;
 	private int convertFactor;
 	
+	private bool ignoreNext;
+	
 	private void Start()
 	{
 		// Precision 1 gives a factor of 10, so a slider value of 3.14 is shown as 3.1.
@@ -17,6 +19,11 @@ public class NumberSlider : MonoBehaviour
 	
 	public void OnSliderChanged()
 	{
+		if (ignoreNext) {
+			ignoreNext = false;
+			return;
+		}
+		
 		float effectiveVal = Mathf.Round(slider.value * convertFactor) / convertFactor;
 		inputField.text = effectiveVal.ToString();
 	}
@@ -28,10 +35,10 @@ public class NumberSlider : MonoBehaviour
 		float finalVal = Mathf.Min(val, slider.maxValue);
 		finalVal = Mathf.Max(finalVal, slider.minValue);
 		
-		// Setting slider.value raises OnSliderChanged only when the value changes, so the field is
-		// shown the clamped value here as well.
+		// Setting slider.value raises OnSliderChanged only when the value changes. This flag keeps
+		// that call from overwriting the text just entered.
+		ignoreNext = finalVal != slider.value;
 		slider.value = finalVal;
-		OnSliderChanged();
 	}
 	
 	public float GetValue()

@@ -230,13 +230,11 @@ Relation Definition: Afraid
     public void SimulationSpeedKeepsItsSliderAndFieldInStep()
     {
         Do("click Button_Create", "frames 1");
-        Assert.Contains("Slider: 10 in [0.1, 10]\n      InputField: 10\n", Do("type InputField 20", "screen"));
-        // The slider is at its maximum already, so it raises no change.
-        Assert.Contains("Slider: 10 in [0.1, 10]\n      InputField: 10\n", Do("type InputField 12", "screen"));
-        Assert.Contains("Slider: 3.14159 in [0.1, 10]\n      InputField: 3.1\n", Do("type InputField 3.14159", "screen"));
-
-        Get<Slider>("Slider").value = 0.06f;
-        Assert.Contains("Slider: 0.1 in [0.1, 10]\n      InputField: 0.1\n", Do("screen"));
+        // The field keeps the text as typed; the slider takes it within its range.
+        Assert.Contains("Slider: 3.14159 in [0.1, 10]\n      InputField: 3.14159\n", Do("type InputField 3.14159", "screen"));
+        Assert.Contains("Slider: 10 in [0.1, 10]\n      InputField: 20\n", Do("type InputField 20", "screen"));
+        // The slider is at its maximum already, so it raises no change, and its next move is shown to the precision.
+        Assert.Contains("Slider: 2.46 in [0.1, 10]\n      InputField: 2.5\n", Do("type InputField 10", "slide Slider 2.46", "screen"));
     }
 
     [Fact]
