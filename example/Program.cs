@@ -203,8 +203,8 @@ public class Program
 
     /// <summary>
     /// For every enabled canvas its active texts, input fields, toggles, dropdowns and sliders, in
-    /// hierarchy order, and the selected object; during a simulation the camera's position and what was
-    /// drawn.
+    /// hierarchy order, and the selected object; during a simulation the camera's position and, for
+    /// each mode and colour, what was drawn and the box that holds it.
     /// </summary>
     private void PrintScreen()
     {
@@ -237,8 +237,12 @@ public class Program
             output.WriteLine("Camera: " + Camera.main.transform.position);
             foreach (IGrouping<int, GLBatch> mode in Player.LastFrameDrawn.GroupBy(batch => batch.Mode).OrderBy(group => group.Key))
             {
-                string colours = string.Join(", ", mode.GroupBy(batch => batch.Color.ToString()).Select(colour => colour.Key + " x" + colour.Count()));
-                output.WriteLine("Drawn " + ModeName(mode.Key) + ": " + mode.Count() + " shapes, " + mode.Sum(batch => batch.VertexCount) + " vertices (" + colours + ")");
+                foreach (IGrouping<string, GLBatch> colour in mode.GroupBy(batch => batch.Color.ToString()))
+                {
+                    Vector3 min = colour.Select(batch => batch.Min).Aggregate(Vector3.Min);
+                    Vector3 max = colour.Select(batch => batch.Max).Aggregate(Vector3.Max);
+                    output.WriteLine("Drawn " + ModeName(mode.Key) + ": " + colour.Count() + " x " + colour.Key + ", " + colour.Sum(batch => batch.VertexCount) + " vertices within " + min + " .. " + max);
+                }
             }
         }
     }

@@ -4,12 +4,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>One Begin and End: the mode, the colour of its last vertex and how many vertices it had.</summary>
+    /// <summary>
+    /// One Begin and End: the mode, the colour of its last vertex, how many vertices it had and the box
+    /// that holds them (their least and greatest coordinates).
+    /// </summary>
     public sealed class GLBatch
     {
         public int Mode { get; internal set; }
         public Color Color { get; internal set; }
         public int VertexCount { get; internal set; }
+        public Vector3 Min { get; internal set; }
+        public Vector3 Max { get; internal set; }
     }
 
     public static class GL
@@ -38,6 +43,9 @@ namespace UnityEngine
 
         public static void Vertex3(float x, float y, float z)
         {
+            Vector3 vertex = new Vector3(x, y, z);
+            current.Min = current.VertexCount == 0 ? vertex : Vector3.Min(current.Min, vertex);
+            current.Max = current.VertexCount == 0 ? vertex : Vector3.Max(current.Max, vertex);
             current.VertexCount++;
         }
 

@@ -63,6 +63,12 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
+        /// <summary>The smallest components of both vectors.</summary>
+        public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
+
+        /// <summary>The largest components of both vectors.</summary>
+        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
+
         /// <summary>Linear interpolation with t clamped to [0, 1].</summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
