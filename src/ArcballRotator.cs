@@ -47,7 +47,7 @@ public class ArcballRotator : MonoBehaviour
 		Vector3 lookDirection = SwarmMath.DirectionVector(ArcballOrigin, transform.position);
 		
 		if (InvertZoomDirection) {
-			lookDirection *= (-1.0f);
+			delta *= (-1.0f);
 		}
 
 		

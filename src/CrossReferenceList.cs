@@ -75,7 +75,7 @@ public class CrossReferenceList : DynamicList
 		// Adjust number of items to driving list.
 		int targetNumberOfItems = drivingList.Items.Count;
 		
-		if (!referenceSelf)
+		if (!referenceSelf && EditorUtility.IndexOfID(drivingList.Items, nameOfDriverField, EditorUtility.Type.InputField, EditorUtility.ID(selfIdentity)) != -1)
 		{
 			// Since we cannot reference self on our own list,
 			// we reduce the target number of items by one.
@@ -93,8 +93,8 @@ public class CrossReferenceList : DynamicList
 			AddItem ();
 		}
 		
-		// RemoveItem drops only orphaned items and does nothing when none is found, so this loop
-		// depends on an orphan existing whenever the count is too high.
+		// RemoveItem drops an orphaned item or else a duplicated one and does nothing when there is
+		// neither, so this loop depends on one of them existing whenever the count is too high.
 		while (targetNumberOfItems < Items.Count)
 		{
 			RemoveItem ();
@@ -157,8 +157,8 @@ public class CrossReferenceList : DynamicList
 	}
 	
 	/// <summary>
-	/// Picks an item whose reference matches no driving entry; returns null when every item still
-	/// matches one.
+	/// Picks an item whose reference matches no driving entry or, failing that, one that repeats an
+	/// earlier item's reference; returns null when every item matches a driving entry of its own.
 	/// </summary>
 	protected override GameObject RemoveItemExtension()
 	{
@@ -177,7 +177,8 @@ public class CrossReferenceList : DynamicList
 			}
 		}
 		
-		return null;
+		int duplicatedItem = FindOrphanedItem ();
+		return duplicatedItem == -1 ? null : Items[duplicatedItem];
 	}
 	
 	

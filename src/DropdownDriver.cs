@@ -55,15 +55,16 @@ public class DropdownDriver : MonoBehaviour
 		}
 		
 		//Set entries in dropdown list to entries in relation list and check for changed selection
-		dropdown.value = 0;
+		int selection = 0;
 		
 		for (int i = 0; i < dropdown.options.Count; i++) {
 			dropdown.options[i].text = EditorUtility.ExtractValue(drivingList.Items[i], nameOfReferenceHolder, EditorUtility.Type.InputField);
 			
 			if (dropdown.options[i].text == previousSelection) {
-				dropdown.value = i;
+				selection = i;
 			}
 		}
+		dropdown.value = selection;
 		
 		dropdown.RefreshShownValue();
 	}

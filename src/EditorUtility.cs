@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -178,7 +179,7 @@ public class EditorUtility
             NumberSlider numberslider = componentHolder.GetComponent<NumberSlider>();
             if (numberslider != null)
             {
-                return numberslider.GetValue().ToString();
+                return numberslider.GetValue().ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -257,8 +258,9 @@ public class EditorUtility
             NumberSlider numberslider = componentHolder.GetComponent<NumberSlider>();
             if (numberslider != null)
             {
-                // float.Parse uses the current culture and throws on null or non-numeric text.
-                numberslider.SetValue(float.Parse(value));
+                // Scenario files hold numbers with a dot, whatever the culture; float.Parse throws on
+                // null or non-numeric text.
+                numberslider.SetValue(float.Parse(value, CultureInfo.InvariantCulture));
             }
         }
     }
@@ -379,9 +381,9 @@ public class EditorUtility
 
         Color parsedRGB = new Color
         {
-            r = float.Parse(numbers[0]),
-            g = float.Parse(numbers[1]),
-            b = float.Parse(numbers[2]),
+            r = float.Parse(numbers[0], CultureInfo.InvariantCulture),
+            g = float.Parse(numbers[1], CultureInfo.InvariantCulture),
+            b = float.Parse(numbers[2], CultureInfo.InvariantCulture),
             a = 1.0f
         };
 
@@ -400,8 +402,8 @@ public class EditorUtility
             Vector2 nextTuple;
             nextTuple = new Vector2();
 
-            nextTuple.x = float.Parse(numbers[i]);
-            nextTuple.y = float.Parse(numbers[i + 1]);
+            nextTuple.x = float.Parse(numbers[i], CultureInfo.InvariantCulture);
+            nextTuple.y = float.Parse(numbers[i + 1], CultureInfo.InvariantCulture);
 
             result.Add(nextTuple);
         }
@@ -419,9 +421,9 @@ public class EditorUtility
             Vector3 nextTuple;
             nextTuple = new Vector3();
 
-            nextTuple.x = float.Parse(numbers[i]);
-            nextTuple.y = float.Parse(numbers[i + 1]);
-            nextTuple.z = float.Parse(numbers[i + 2]);
+            nextTuple.x = float.Parse(numbers[i], CultureInfo.InvariantCulture);
+            nextTuple.y = float.Parse(numbers[i + 1], CultureInfo.InvariantCulture);
+            nextTuple.z = float.Parse(numbers[i + 2], CultureInfo.InvariantCulture);
 
             result.Add(nextTuple);
         }

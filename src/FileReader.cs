@@ -284,9 +284,8 @@ public static class FileReader
             // Early escape: Next header is the new upper bound
             if (IsHeader(upperBound))
             {
-                // upperBound stops at the last line before the next header, but without a next
-                // header it ends at lines.Count.
-                upperBound--;
+                // upperBound stops at the next header, or without one at lines.Count; either way
+                // it is the first line after the section.
                 break;
             }
             upperBound++;
@@ -319,8 +318,7 @@ public static class FileReader
             return -1;
         }
 
-        // The bound is exclusive, so when a next header exists the last line of the section is
-        // never searched.
+        // The bound is exclusive: it is the first line after the section.
         for (int i = startingIndex; i < upperBound; i++)
         {
             string line = lines[i].Trim();

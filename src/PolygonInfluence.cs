@@ -8,7 +8,7 @@ using UnityEngine;
 public class PolygonInfluence : InfluenceFunction
 {
     /// <summary>
-    /// firstVertex and lastVertex are cached by the Vertices setter.
+    /// firstVertex and lastVertex are cached by the Vertices setter and again after randomization.
     /// </summary>
     private int vertexCount;
     private Vector2 firstVertex;
@@ -130,5 +130,8 @@ public class PolygonInfluence : InfluenceFunction
             float strength = Vertices[i].y + Vertices[i].y * factor;
             Vertices[i] = new Vector2(Vertices[i].x, strength);
         }
+
+        firstVertex = vertices[0];
+        lastVertex = vertices[vertexCount - 1];
     }
 }

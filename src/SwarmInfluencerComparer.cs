@@ -154,6 +154,7 @@ public class SwarmInfluencerComparer
             sqrDistances[indexOfLargest] = sqrDistance;
 
             MinMaxInfluence(closestInfluencers, sqrDistances, MinMax.Max, out indexOfLargest, out distanceOfLargest);
+            largestInfluencer = closestInfluencers[indexOfLargest];
         }
 
         return closestInfluencers;
@@ -235,6 +236,7 @@ public class SwarmInfluencerComparer
             sqrInfluences[indexOfSmallest] = sqrInfluence;
 
             MinMaxInfluence(highestInfluencers, sqrInfluences, MinMax.Min, out indexOfSmallest, out influenceOfSmallest);
+            smallestInfluencer = highestInfluencers[indexOfSmallest];
         }
 
         return highestInfluencers;

@@ -60,10 +60,11 @@ public class SwarmManager : MonoBehaviour
         if(Swarms == null)
             Swarms = new List<Swarm>();
 
-        // The balancer is created only once, so later scenarios keep the first scenario's cap and
-        // enabled flag.
+        // The balancer is created only once; each scenario sets its cap and enabled flag.
         if (LoadBalancer == null)
             LoadBalancer = new SwarmLoadBalancer(this, scenario.maxMemberCalculationsPerCycle, scenario.enableLoadBalancer);
+        LoadBalancer.MaxMemberCalculationsPerCycle = scenario.maxMemberCalculationsPerCycle;
+        LoadBalancer.EnableLoadBalancer = scenario.enableLoadBalancer;
 
         // Gizmo - Prepare for new simulation //
 
@@ -93,6 +94,7 @@ public class SwarmManager : MonoBehaviour
         RunningScenario = null;
 
         Swarms.Clear();
+        ActCycleSubscribers = null;
         // This is invoked without a null check, unlike the call in Update, so it relies on the
         // load balancer having subscribed.
         NotifySwarmsChange();

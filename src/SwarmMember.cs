@@ -95,12 +95,14 @@ public class SwarmMember : SwarmInfluencer
     }
 
     /// <summary>
-    /// The LinkedSwarm property is not updated, so it still returns the old swarm after the swap.
+    /// The member then belongs to the new swarm and influences others under its name.
     /// </summary>
     public void SwapToSwarm(Swarm swarm)
     {
         LinkedSwarm.UnregisterMember(this);
         swarm.RegisterMember(this);
+        LinkedSwarm = swarm;
+        InfluencerID = swarm.SwarmName;
     }
 
     // - gizmos - //

@@ -47,12 +47,12 @@ public class SwarmMemberMotion2D : SwarmMemberMotion
 	protected Vector3 TerrainContactPoint(Vector3 from)
 	{
 		// Casts from far above so the ray starts over terrain even if the member has sunk below
-		// it; on a miss the unsnapped point is used.
+		// it; on a miss the unsnapped point is used, less the height offset that the caller adds.
 		Vector3 moveTo = new(from.x, from.y + 10000, from.z);
 
 		if (!Physics.Raycast(moveTo, Vector3.down, out RaycastHit hit, Mathf.Infinity, LinkedSwarmMember.LinkedSwarm.LinkedSwarmManager.SwarmMapLayerMask))
 		{
-			return from;
+			return from - heightOffset;
 		}
 
 		Vector3 hitPoint = hit.point;

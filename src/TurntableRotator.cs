@@ -48,7 +48,7 @@ public class TurntableRotator : MonoBehaviour
 		Vector3 lookDirection = SwarmMath.DirectionVector(TurntableOrigin, transform.position);
 		
 		if (InvertZoomDirection) {
-			lookDirection *= (-1.0f);
+			delta *= (-1.0f);
 		}
 		
 		// ZoomSpeed scales the step. The result is then clamped to the min and max distance along

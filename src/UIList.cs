@@ -225,9 +225,8 @@ public abstract class UIList : MonoBehaviour
 		float itemSizeInDirection = ValueInDirection (itemRectTransform.rect.size);
 		float containerSizeOutDirection = ValueInDirection (containerRectTransform.rect.size, PerpendicularDirection (listDirection));
 
-		// Here the two offsets are added before Abs, while CombinedExtentOfItems takes Abs of each
-		// one; offsets of opposite sign give different totals.
-		float totalOffsetOutDirection = Mathf.Abs (ValueInDirection (offsetToContainerTopLeft, PerpendicularDirection (listDirection)) + ValueInDirection (offsetToContainerBottomRight, PerpendicularDirection (listDirection)));
+		// Abs of each offset, as CombinedExtentOfItems takes them, so the item leaves room for both.
+		float totalOffsetOutDirection = Mathf.Abs (ValueInDirection (offsetToContainerTopLeft, PerpendicularDirection (listDirection))) + Mathf.Abs (ValueInDirection (offsetToContainerBottomRight, PerpendicularDirection (listDirection)));
 		
 		float itemSizeOutDirection = containerSizeOutDirection - totalOffsetOutDirection;
 		

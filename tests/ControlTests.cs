@@ -125,6 +125,13 @@ public class ControlTests : Harness
         Do("mouse 900 500", "press 0", "mouse 1000 560", "release 0");
         Assert.Equal(start.magnitude, CameraPosition.magnitude, 2);
         Assert.True(Vector3.Angle(start, CameraPosition) > 5, "the camera turned");
+
+        // Inverted, plus zooms out to the limit on the same side of the origin.
+        Vector3 turned = CameraPosition;
+        Camera.main.GetComponent<ArcballRotator>().InvertZoomDirection = true;
+        Do("hold = 100");
+        Assert.Equal(80f, CameraPosition.magnitude, 2);
+        Assert.InRange(Vector3.Angle(turned, CameraPosition), 0, 0.1f);
     }
 
     [Fact]
@@ -144,6 +151,13 @@ public class ControlTests : Harness
         Assert.Equal(2f, CameraPosition.magnitude, 2);
         Do("hold [-] 200");
         Assert.Equal(80f, CameraPosition.magnitude, 2);
+
+        // Inverted, minus zooms in to the limit on the same side of the origin.
+        Vector3 far = CameraPosition;
+        Camera.main.GetComponent<TurntableRotator>().InvertZoomDirection = true;
+        Do("hold [-] 100");
+        Assert.Equal(2f, CameraPosition.magnitude, 2);
+        Assert.InRange(Vector3.Angle(far, CameraPosition), 0, 0.1f);
     }
 
     [Fact]

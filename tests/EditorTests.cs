@@ -227,6 +227,34 @@ Relation Definition: Afraid
     }
 
     [Fact]
+    public async Task ARelationListedTwiceInTheFileLeavesOneRowPerSwarm()
+    {
+        WriteScenario("Reef", Reef.Replace("Relation: Shark, Afraid\n", "Relation: Shark, Afraid\nRelation: Fish, Afraid\n"));
+        Task editing = Task.Run(() => Do("frames 2", "click Reef", "click Button_Edit", "frames 2"));
+        Assert.Same(editing, await Task.WhenAny(editing, Task.Delay(10000)));
+
+        CrossReferenceList fish = EditorOverseer.Instance.swarmDefinitionsList.Items[0].GetComponentInChildren<CrossReferenceList>();
+        Assert.Equal(new[] { "Fish", "Shark" }, fish.Items.Select(row => row.GetComponentInChildren<Text>().text));
+        Assert.Equal(new[] { "Calm", "Afraid" }, fish.Items.Select(row => EditorUtility.ExtractValue(row, "Relation", EditorUtility.Type.Dropdown)));
+    }
+
+    [Fact]
+    public void FilledListItemsLeaveRoomForBothOffsets()
+    {
+        WriteScenario("Alpha", Reef);
+        FileExplorerList files = Object.FindObjectOfType<FileExplorerList>();
+        SceneKit.Set(files, "expandItemsToFillContainer", true);
+        SceneKit.Set(files, "offsetToContainerTopLeft", new Vector2(10, 0));
+        SceneKit.Set(files, "offsetToContainerBottomRight", new Vector2(-10, 0));
+
+        Do("frames 2");
+        Rect list = ScreenRect(files);
+        Do("frames 5");
+        Assert.Equal(list, ScreenRect(files));
+        Assert.Equal(new Rect(list.x + 10, 1080 - 130, list.width - 20, 30), ScreenRect(Get<Toggle>("FileItem(Clone)")));
+    }
+
+    [Fact]
     public void SimulationSpeedKeepsItsSliderAndFieldInStep()
     {
         Do("click Button_Create", "frames 1");

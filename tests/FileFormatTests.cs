@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -59,7 +61,7 @@ public class FileFormatTests : Harness
     }
 
     [Fact]
-    public void FileReaderKeepsToItsHeaderBoundsAndKeyPrefixes()
+    public async Task FileReaderKeepsToItsHeaderBoundsAndKeyPrefixes()
     {
         RawScenarioDefinition.ScenarioDefinition read = Read("--  Environment  --\nScenario Name: Bay: North\nScene: Terrain\n\n"
             + "-- Swarm --\nSwarm Name: One\nRelation: One, Calm\nRelation: Two, Afraid\nInertia: 0.9\n"
@@ -70,9 +72,9 @@ public class FileFormatTests : Harness
         Assert.Equal("Bay: North", read.scenarioName);
         Assert.Equal("Terrain", read.scene);
         Assert.Equal(new[] { "One", "Two" }, read.swarmDefinitions.ConvertAll(swarm => swarm.swarmName));
-        // Every "Relation" line of a section is read in order; the last line before the next header is not searched.
+        // Every "Relation" line of a section is read in order, and so is the last line before the next header.
         Assert.Equal(new[] { "Two", "Afraid" }, new[] { read.swarmDefinitions[0].relationPairs[1].swarmName, read.swarmDefinitions[0].relationPairs[1].relationName });
-        Assert.Equal("0.3", read.swarmDefinitions[0].inertia);
+        Assert.Equal("0.9", read.swarmDefinitions[0].inertia);
         Assert.Empty(read.swarmDefinitions[1].relationPairs);
         Assert.Equal(new[] { "Calm", "Afraid" }, read.relationDefinitions.ConvertAll(relation => relation.relationName));
         Assert.Equal("(3, 4)", read.relationDefinitions[0].repulsionFunction);
@@ -83,6 +85,11 @@ public class FileFormatTests : Harness
         Assert.Equal("Solo", read.scenarioName);
         Assert.Empty(read.swarmDefinitions);
         Assert.Empty(read.relationDefinitions);
+
+        // A swarm header right before another gives a swarm of the defaults, and reading goes on.
+        Task<RawScenarioDefinition.ScenarioDefinition> reading = Task.Run(() => Read("-- Swarm --\n-- Swarm --\nSwarm Name: Two\n", new RawScenarioDefinition.ScenarioDefinition()));
+        Assert.Same(reading, await Task.WhenAny(reading, Task.Delay(10000)));
+        Assert.Equal(new[] { new RawScenarioDefinition.SwarmDefinition().swarmName, "Two" }, reading.Result.swarmDefinitions.ConvertAll(swarm => swarm.swarmName));
     }
 
     [Fact]
@@ -96,6 +103,34 @@ public class FileFormatTests : Harness
         Assert.Equal(new Color(1, 0.5f, 0, 1), EditorUtility.ParseRGB("(1, 0.5, 0)"));
         Assert.Equal(Color.magenta, EditorUtility.ParseRGB("(1, 0.5)"));
         Assert.Equal(new[] { new Vector2(1, 2) }, EditorUtility.ParseNumberTuples2("(1, 2), (3)"));
+    }
+
+    [Fact]
+    public void ScenarioNumbersKeepTheirDotUnderACommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            string reef = Scenario("Aquarium", 0.5f, false, 100, 2.5f, Swarm("Fish", 3, "(0, 0, 0)", 2.5f, 1.5f, true, "Fish, Social"))
+                .Replace("Swarm Color: (1, 0, 0)", "Swarm Color: (1, 0.5, 0)");
+            Play("Reef", reef);
+            ParsedScenarioDefinition.ScenarioDefinition played = SwarmManager.Instance.RunningScenario;
+            Assert.Equal(2.5f, played.simulationSpeed);
+            Assert.Equal(0.5f, played.secondsToSimulationStart);
+            Assert.Equal(new[] { 2.5f, 1.5f, 0.3f }, new[] { played.swarmDefinitions[0].spawnRadius, played.swarmDefinitions[0].maximalVelocity, played.swarmDefinitions[0].inertia });
+            Assert.Equal(new Color(1, 0.5f, 0), played.swarmDefinitions[0].swarmColor);
+            Assert.Equal(0.35f, played.relationDefinitions[1].attractionFunction[2].y);
+
+            // The editor reads the speed and writes it back as it was.
+            WriteScenario("Reef", EditorTests.Reef);
+            Do("key escape", "frames 2", "click Reef", "click Button_Edit", "frames 2", "click Button_Save", "frames 2");
+            Assert.Equal(EditorTests.Reef, File.ReadAllText(Path.Combine(ScenariosFolder, "Reef.lss")));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -32,12 +32,14 @@ public class InfluenceTests
     [Fact]
     public void PolygonRandomizationScalesEachStrengthWithinItsFactor()
     {
-        List<Vector2> vertices = new List<Vector2> { new Vector2(0, 1), new Vector2(10, 0) };
+        List<Vector2> vertices = new List<Vector2> { new Vector2(0, 1), new Vector2(10, 0), new Vector2(20, 2) };
         for (int i = 0; i < 50; i++)
         {
             PolygonInfluence randomized = new PolygonInfluence(vertices, 0.1f, 1.0f);
             Assert.InRange(randomized.Vertices[0].y, 0.9f, 1.1f);
             Assert.Equal(0f, randomized.Vertices[1].y);
+            // Beyond the last vertex its randomized strength holds.
+            Assert.Equal(randomized.Vertices[2].y, ForceAt(randomized, 30f));
         }
         // A probability of zero leaves the strengths as given, and the caller's list keeps its values.
         Assert.Equal(1f, new PolygonInfluence(vertices, 0.5f, 0f).Vertices[0].y);

@@ -268,6 +268,42 @@ public class SimulationTests : Harness
     }
 
     [Fact]
+    public void ANewSimulationStopsTheOldSwarmsAndTakesItsOwnBalancing()
+    {
+        Play("Free", Scenario("Aquarium", 0, false, 100, 1,
+            Swarm("Six", 6, "(0, 0, 0)", 10, 10, true, "Six, Social"), Swarm("Five", 5, "(0, 0, 0)", 10, 10, true), Swarm("Four", 4, "(0, 0, 0)", 10, 10, true)));
+        Do("frames 30");
+        SwarmMember old = Named("Six").Members[0];
+        ParsedScenarioDefinition.ScenarioDefinition balanced = SwarmManager.Instance.RunningScenario;
+        balanced.enableLoadBalancer = true;
+        balanced.maxMemberCalculationsPerCycle = 10;
+
+        SwarmManager.Instance.NewSimulation(balanced);
+        Vector3 left = old.Position;
+        Do("frames 2");
+        int computed = 0;
+        Swarms.ForEach(swarm => swarm.DependencyCycleSubscribers += delta => computed++);
+        Do("frames 2");
+        // The partitions [Six, Four] and [Five], one a frame.
+        Assert.Equal(3, computed);
+        Assert.Equal(left, old.Position);
+    }
+
+    [Fact]
+    public void MemberSwappedToAnotherSwarmBelongsToItAlone()
+    {
+        Play("Reef", TwoSwarms);
+        SwarmMember fish = Named("Fish").Members[0];
+
+        fish.SwapToSwarm(Named("Shark"));
+        Assert.Same(Named("Shark"), fish.LinkedSwarm);
+        Assert.Equal("Shark", fish.InfluencerID);
+        fish.SwapToSwarm(Named("Fish"));
+        Assert.Equal(new[] { 12, 3 }, Swarms.Select(swarm => swarm.MemberCount()));
+        Assert.Equal("Fish", fish.InfluencerID);
+    }
+
+    [Fact]
     public void SimulationSpeedScalesHowFarMembersMove()
     {
         float[] steps = new float[2];

@@ -1,6 +1,7 @@
 using System;
 using System.Security;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace ParsedScenarioDefinition
@@ -68,10 +69,9 @@ namespace ParsedScenarioDefinition
         {
             scenarioName = raw.scenarioName;
             scene = raw.scene;
-            // float.Parse uses the current culture, so the decimal separator in the text must
-            // match it.
-            simulationSpeed = float.Parse(raw.simulationSpeed);
-            secondsToSimulationStart = float.Parse(raw.secondsToSimulationStart);
+            // Scenario files hold numbers with a dot, whatever the current culture.
+            simulationSpeed = float.Parse(raw.simulationSpeed, CultureInfo.InvariantCulture);
+            secondsToSimulationStart = float.Parse(raw.secondsToSimulationStart, CultureInfo.InvariantCulture);
             // Accepts "True" or "False" in any letter case.
             enableLoadBalancer = Boolean.Parse(raw.enableLoadBalancer);
             maxMemberCalculationsPerCycle = int.Parse(raw.maxMemberCalculationsPerCycle);

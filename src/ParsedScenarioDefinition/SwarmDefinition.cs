@@ -1,6 +1,7 @@
 using System;
 using System.Security;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace ParsedScenarioDefinition
@@ -38,17 +39,17 @@ namespace ParsedScenarioDefinition
             this.populationSize = int.Parse(raw.populationSize);
             // Only the first parsed tuple is used. Any further tuples are ignored.
             this.spawnPosition = EditorUtility.ParseNumberTuples3(raw.spawnPosition)[0];
-            this.spawnRadius = float.Parse(raw.spawnRadius);
-            this.minimalVelocity = float.Parse(raw.minimalVelocity);
-            this.maximalVelocity = float.Parse(raw.maximalVelocity);
-            this.maximalAngularVelocity = float.Parse(raw.maximalAngularVelocity);
-            this.inertia = float.Parse(raw.inertia);
+            this.spawnRadius = float.Parse(raw.spawnRadius, CultureInfo.InvariantCulture);
+            this.minimalVelocity = float.Parse(raw.minimalVelocity, CultureInfo.InvariantCulture);
+            this.maximalVelocity = float.Parse(raw.maximalVelocity, CultureInfo.InvariantCulture);
+            this.maximalAngularVelocity = float.Parse(raw.maximalAngularVelocity, CultureInfo.InvariantCulture);
+            this.inertia = float.Parse(raw.inertia, CultureInfo.InvariantCulture);
             this.enable3DMovement = Boolean.Parse(raw.enable3DMovement);
-            this.viewRange = float.Parse(raw.viewRange);
+            this.viewRange = float.Parse(raw.viewRange, CultureInfo.InvariantCulture);
             this.mentalCapacity = int.Parse(raw.mentalCapacity);
             this.prioritySelection = SwarmMemberCircuitry.ParsePriority(raw.prioritySelection);
-            this.randomizationStrength = float.Parse(raw.randomizationStrength);
-            this.randomizationSpread = float.Parse(raw.randomizationSpread);
+            this.randomizationStrength = float.Parse(raw.randomizationStrength, CultureInfo.InvariantCulture);
+            this.randomizationSpread = float.Parse(raw.randomizationSpread, CultureInfo.InvariantCulture);
 
             // RelationPair is a struct, so each pair is copied by value.
             foreach(RelationPair pair in raw.relationPairs)
