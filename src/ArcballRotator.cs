@@ -122,12 +122,12 @@ public class ArcballRotator : MonoBehaviour
 		
 		// The sphere radius is half the screen height, or half the diagonal when
 		// UseScreenDiagonalArcball is set. For 1920x1080 that is 540 or about 1101 pixels.
-		float resultOnArcball = center_y;
+		float arcballRadius = center_y;
 		if (UseScreenDiagonalArcball) {
-			resultOnArcball = new Vector3(width, height, 0).magnitude / 2.0f;
+			arcballRadius = new Vector3(width, height, 0).magnitude / 2.0f;
 		}
 		
-		float arcballSquared = resultOnArcball * resultOnArcball;
+		float arcballSquared = arcballRadius * arcballRadius;
 		
 		float deltaX = center_x - xCoordinate;
 		float deltaY = center_y - yCoordinate;

@@ -14,7 +14,7 @@ public class EditorUtility
     {
         // Counts upward hops; if object2 is reached after climbing two parents and then one level
         // down, the result is 2 + 1 = 3.
-        int returnIndex = 0;
+        int upwardHops = 0;
         GameObject searchOrigin = object1;
         while (true)
         {
@@ -24,7 +24,7 @@ public class EditorUtility
             int distance = HierarchyDistanceRecursive(searchOrigin, object2, 1);
             if (distance != -1)
             {
-                return returnIndex + distance;
+                return upwardHops + distance;
             }
 
             // Reaching the root without a match yields -1; object1 itself is never compared with
@@ -34,7 +34,7 @@ public class EditorUtility
                 return -1;
             }
 
-            returnIndex++;
+            upwardHops++;
             searchOrigin = searchOrigin.transform.parent.gameObject;
         }
     }

@@ -86,15 +86,15 @@ public static class EditorWriter
 
             for (int n = 0; n < swarmDefinition.relationPairs.Count; n++)
             {
-                RelationPair reationPair = swarmDefinition.relationPairs[n];
+                RelationPair relationPair = swarmDefinition.relationPairs[n];
                 GameObject influencePair = swarmInfluences.Items[n];
 
                 // Note: The dropdown field must be updated with currently available relation names before it's
                 // showing value can be changed
                 EditorUtility.FindInChildren(influencePair, "Relation").GetComponent<DropdownDriver>().ForceUpdate();
 
-                EditorUtility.InsertValue(influencePair, "ReferenceName", EditorUtility.Type.Text, reationPair.swarmName);
-                EditorUtility.InsertValue(influencePair, "Relation", EditorUtility.Type.Dropdown, reationPair.relationName);
+                EditorUtility.InsertValue(influencePair, "ReferenceName", EditorUtility.Type.Text, relationPair.swarmName);
+                EditorUtility.InsertValue(influencePair, "Relation", EditorUtility.Type.Dropdown, relationPair.relationName);
             }
         }
     }

@@ -28,7 +28,7 @@ public class EnvironmentManager : MonoBehaviour {
         Instance = this;
     }
 
-    public PointInfluencer SpawnPointInfluencer(string type, Vector3 position)
+    public PointInfluencer SpawnPointInfluencer(string influencerID, Vector3 position)
     {
 
         // The new component registers itself in its own Start, which runs after this method has
@@ -36,26 +36,26 @@ public class EnvironmentManager : MonoBehaviour {
         GameObject influencerObject = new GameObject();
         influencerObject.transform.position = position;
         PointInfluencer influencer = influencerObject.AddComponent<PointInfluencer>();
-        influencer.InfluencerID = type;
+        influencer.InfluencerID = influencerID;
         return influencer;
     }
 
-    public SphereInfluencer SpawnSphereInfluencer(string type, Vector3 position, float sphereSize)
+    public SphereInfluencer SpawnSphereInfluencer(string influencerID, Vector3 position, float sphereSize)
     {
         GameObject influencerObject = new GameObject();
         influencerObject.transform.position = position;
         SphereInfluencer influencer = influencerObject.AddComponent<SphereInfluencer>();
-        influencer.InfluencerID = type;
+        influencer.InfluencerID = influencerID;
         influencer.SphereSize = sphereSize;
         return influencer;
     }
 
-    public CuboidInfluencer SpawnCuboidInfluencer(string type, Vector3 position, Vector3 size)
+    public CuboidInfluencer SpawnCuboidInfluencer(string influencerID, Vector3 position, Vector3 size)
     {
         GameObject influencerObject = new GameObject();
         influencerObject.transform.position = position;
         CuboidInfluencer influencer = influencerObject.AddComponent<CuboidInfluencer>();
-        influencer.InfluencerID = type;
+        influencer.InfluencerID = influencerID;
         influencer.Size = size;
         return influencer;
     }

@@ -353,9 +353,9 @@ public static class FileReader
         string rawContent = Value(index);
         List<string> content = rawContent.Split(',').ToList();
 
-        for(int what = 0; what < content.Count; what++)
+        for(int i = 0; i < content.Count; i++)
         {
-            content[what] = content[what].Trim();
+            content[i] = content[i].Trim();
         }
 
         return content;

@@ -46,16 +46,16 @@ public class SettingsMenuManager : MonoBehaviour
         {
             Resolution resolution = resolutions[i];
 
-            // Despite its name, this flag is true when the group already holds a mode with the
-            // same refresh rate; such duplicates are skipped.
-            bool sameResolutionDifferentRefreshRate = false;
+            // True when the group already holds a mode with the same refresh rate; such duplicates
+            // are skipped.
+            bool sameResolutionSameRefreshRate = false;
             // ResolutionGroup creates an empty group on first sight of a size, so every size gets
             // a key even before its first mode is added.
             foreach (Resolution option in ResolutionGroup(resolution)) 
             {
-                if (option.refreshRate == resolution.refreshRate) { sameResolutionDifferentRefreshRate = true; }
+                if (option.refreshRate == resolution.refreshRate) { sameResolutionSameRefreshRate = true; }
             }
-            if (sameResolutionDifferentRefreshRate) { continue; }
+            if (sameResolutionSameRefreshRate) { continue; }
             ResolutionGroup(resolutions[i]).Add(resolutions[i]);
         }
     }

@@ -98,19 +98,19 @@ public class Swarm
     public SwarmMember SpawnMember(ParsedScenarioDefinition.ScenarioDefinition scenarioDefinition,
         ParsedScenarioDefinition.SwarmDefinition swarmDefinition)
     {
-        GameObject newRobotObject = new GameObject();
-        SwarmMember newRobot = newRobotObject.AddComponent<SwarmMember>();
+        GameObject newMemberObject = new GameObject();
+        SwarmMember newMember = newMemberObject.AddComponent<SwarmMember>();
 
         // Initialize runs before the position is set, so anything it reads from the position still
         // sees the default origin.
-        newRobot.Initialize(this, scenarioDefinition, swarmDefinition);
+        newMember.Initialize(this, scenarioDefinition, swarmDefinition);
         
         // Spawns within spawnRadius of spawnPosition; a radius of zero places every member exactly
         // on spawnPosition.
         Vector3 newPosition = swarmDefinition.spawnPosition + SwarmMath.RandomVector(swarmDefinition.spawnRadius);
-        newRobotObject.transform.position = newPosition;
+        newMemberObject.transform.position = newPosition;
 
-        return newRobot;
+        return newMember;
     }
 
     public Vector3 SwarmCenter()

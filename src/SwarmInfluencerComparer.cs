@@ -34,13 +34,13 @@ public class SwarmInfluencerComparer
         Vector3 position1 = influencer1.InfluenceOrigin(referenceMember);
         Vector3 position2 = influencer2.InfluenceOrigin(referenceMember);
 
-        Vector3 distanceVector1 = influence1.Calculate(referenceMember.Position, position1);
-        Vector3 distanceVector2 = influence2.Calculate(referenceMember.Position, position2);
+        Vector3 influenceVector1 = influence1.Calculate(referenceMember.Position, position1);
+        Vector3 influenceVector2 = influence2.Calculate(referenceMember.Position, position2);
 
-        float distanceVectorSqrMagnitude1 = distanceVector1.sqrMagnitude;
-        float distanceVectorSqrMagnitude2 = distanceVector2.sqrMagnitude;
+        float influenceVectorSqrMagnitude1 = influenceVector1.sqrMagnitude;
+        float influenceVectorSqrMagnitude2 = influenceVector2.sqrMagnitude;
         
-        int relation = distanceVectorSqrMagnitude1.CompareTo(distanceVectorSqrMagnitude2);
+        int relation = influenceVectorSqrMagnitude1.CompareTo(influenceVectorSqrMagnitude2);
 
         return relation;
     }
@@ -79,7 +79,7 @@ public class SwarmInfluencerComparer
 
         indexOfMinMax = 0;
         propertyOfMinMax = influencerProperty[0];
-        SwarmInfluencer smallestInfluencer = influencers[0];
+        SwarmInfluencer influencerOfMinMax = influencers[0];
 
         for (var index = 1; index < influencerCount; index++)
         {
@@ -94,15 +94,15 @@ public class SwarmInfluencerComparer
 
             if (influencerProperty[index] == propertyOfMinMax)
             {
-                if (minMax == MinMax.Max && CompareByDistance(influencer, smallestInfluencer) > 0)
+                if (minMax == MinMax.Max && CompareByDistance(influencer, influencerOfMinMax) > 0)
                     continue;
-                if (minMax == MinMax.Min && CompareByDistance(influencer, smallestInfluencer) < 0)
+                if (minMax == MinMax.Min && CompareByDistance(influencer, influencerOfMinMax) < 0)
                     continue;
             }
 
             indexOfMinMax = index;
             propertyOfMinMax = influencerProperty[index];
-            smallestInfluencer = influencers[index];
+            influencerOfMinMax = influencers[index];
         }
     }
 
@@ -116,11 +116,11 @@ public class SwarmInfluencerComparer
         if (amount <= 0)
             return new List<SwarmInfluencer>();
 
-        int membersCount = influencers.Count;
+        int influencersCount = influencers.Count;
 
         // When the input is no larger than amount, the same list object comes back, not a copy, so
         // changing the result changes the caller's list.
-        if (membersCount <= amount)
+        if (influencersCount <= amount)
             return influencers;
 
         List<SwarmInfluencer> closestInfluencers = new List<SwarmInfluencer>(amount);
@@ -139,7 +139,7 @@ public class SwarmInfluencerComparer
 
         SwarmInfluencer largestInfluencer = closestInfluencers[indexOfLargest];
         
-        for (var index = amount; index < membersCount; index++)
+        for (var index = amount; index < influencersCount; index++)
         {
             SwarmInfluencer influencer = influencers[index];
             float sqrDistance = SqrDistanceToReference(influencer);
@@ -202,9 +202,9 @@ public class SwarmInfluencerComparer
         if (amount <= 0)
             return new List<SwarmInfluencer>();
 
-        int membersCount = influencers.Count;
+        int influencersCount = influencers.Count;
 
-        if (membersCount <= amount)
+        if (influencersCount <= amount)
             return influencers;
 
         List<SwarmInfluencer> highestInfluencers = new List<SwarmInfluencer>(amount);
@@ -221,7 +221,7 @@ public class SwarmInfluencerComparer
 
         SwarmInfluencer smallestInfluencer = highestInfluencers[indexOfSmallest];
 
-        for (var index = amount; index < membersCount; index++)
+        for (var index = amount; index < influencersCount; index++)
         {
             SwarmInfluencer influencer = influencers[index];
             float sqrInfluence = SqrInfluenceToReference(influencer);
@@ -272,9 +272,9 @@ public class SwarmInfluencerComparer
         InfluenceSet influenceSet = referenceMember.LinkedNexus.FindSetOf(influencer.InfluencerID);
 
         Vector3 influencerPosition = influencer.InfluenceOrigin(referenceMember);
-        Vector3 distance = influenceSet.Calculate(referenceMember.Position, influencerPosition);
+        Vector3 influence = influenceSet.Calculate(referenceMember.Position, influencerPosition);
 
-        float sqrInfluence = distance.sqrMagnitude;
+        float sqrInfluence = influence.sqrMagnitude;
 
         return sqrInfluence;
     }

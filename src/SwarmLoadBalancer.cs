@@ -111,7 +111,7 @@ public class SwarmLoadBalancer
         while (checkedSwarms < swarmsCount)
         {
             Swarm currentSwarm = LinkedSwarmManager.Swarms[initialSwarmsIndex];
-            int currentSwarmCount = currentSwarm.MemberCount();
+            int currentSwarmMemberCount = currentSwarm.MemberCount();
 
             int currentPartitionsCount = partitions.Count;
 
@@ -119,7 +119,7 @@ public class SwarmLoadBalancer
 
             for (var i = 0; i < currentPartitionsCount; i++)
             {
-                if (NumberOfMembersInPartition(i) + currentSwarmCount <= MaxMemberCalculationsPerCycle)
+                if (NumberOfMembersInPartition(i) + currentSwarmMemberCount <= MaxMemberCalculationsPerCycle)
                 {
                     partitions[i].Add(currentSwarm);
                     checkedSwarms++;
