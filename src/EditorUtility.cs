@@ -132,7 +132,7 @@ public class EditorUtility
 
         if (componentHolder == null)
         {
-            Debug.Log("EditorUtility: ExtractValue could not find the object " + idHolderName + " with the InfluencerID " + type.ToString() + " in the hierarchy!");
+            Debug.Log("EditorUtility: ExtractValue could not find the object " + idHolderName + " with the type " + type.ToString() + " in the hierarchy!");
             return null;
         }
 
@@ -185,7 +185,7 @@ public class EditorUtility
 
         // Also reached when the object exists but lacks the component for the requested type, so
         // this log does not always mean the object is missing.
-        Debug.Log("EditorUtility: ExtractValue could not find the object " + idHolderName + " with the InfluencerID " + type.ToString() + " in the hierarchy!");
+        Debug.Log("EditorUtility: ExtractValue could not find the object " + idHolderName + " with the type " + type.ToString() + " in the hierarchy!");
         return null;
     }
 
@@ -195,7 +195,7 @@ public class EditorUtility
 
         if (componentHolder == null)
         {
-            Debug.Log("EditorUtility: InsertValue could not find the object " + idHolderName + " with the InfluencerID " + type.ToString() + " in the hierarchy!");
+            Debug.Log("EditorUtility: InsertValue could not find the object " + idHolderName + " with the type " + type.ToString() + " in the hierarchy!");
             return;
         }
 

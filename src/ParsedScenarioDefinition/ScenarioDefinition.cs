@@ -37,7 +37,7 @@ namespace ParsedScenarioDefinition
             catch (Exception)
             {
                 success = false;
-                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid InfluencerID of parameters in environment block.");
+                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid type of parameters in environment block.");
             }
 
             try
@@ -49,7 +49,7 @@ namespace ParsedScenarioDefinition
             catch (Exception)
             {
                 success = false;
-                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid InfluencerID of parameters in swarm block.");
+                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid type of parameters in swarm block.");
             }
 
             try
@@ -59,7 +59,7 @@ namespace ParsedScenarioDefinition
             catch (Exception)
             {
                 success = false;
-                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid InfluencerID of parameters in relation block.");
+                Debug.Log("ScenarioDefinition " + raw.scenarioName + " could not be parsed. Wrong formatting or invalid type of parameters in relation block.");
             }
 
             return success;
