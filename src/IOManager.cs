@@ -66,7 +66,7 @@ public class IOManager : MonoBehaviour
 		
 		// The file name comes from the ScenarioName field as typed; an existing file with that
 		// name is overwritten.
-		string fullpath = ScenariosPath + "/" + scenarioName + ".lss";
+		string fullpath = ScenariosPath + "/" + scenarioName + fileEnding;
 		
 		FileWriter.NewLineBuffer (EditorOverseer.Instance.WorkingScenario);
 		
