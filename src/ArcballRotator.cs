@@ -51,7 +51,7 @@ public class ArcballRotator : MonoBehaviour
 		}
 
 		
-		Vector3 targetDirection = lookDirection * delta * 1.0f;
+		Vector3 targetDirection = lookDirection * delta;
 		
 		Vector3 targetPosition = transform.position + targetDirection;
 		float targetDistance = SwarmMath.Distance(targetPosition, ArcballOrigin);

@@ -69,7 +69,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.x > 0)
                     result.x = transform.position.x + extents.x;
                 else
-                    result.x = transform.position.x - extents.x; ;
+                    result.x = transform.position.x - extents.x;
 
                 // In Inside mode this overrides the face snap. The origin is placed at 0.9999 of
                 // the member's offset, just toward the centre from the member, so the origin stays
@@ -83,7 +83,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.z > 0)
                     result.z = transform.position.z + extents.z;
                 else
-                    result.z = transform.position.z - extents.z; ;
+                    result.z = transform.position.z - extents.z;
 
                 if (InfluenceVolume == Volume.Inside)
                     result.z = transform.position.z + 0.9999f * connectingVector.z;
@@ -94,7 +94,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.y > 0)
                     result.y = transform.position.y + extents.y;
                 else
-                    result.y = transform.position.y - extents.y; ;
+                    result.y = transform.position.y - extents.y;
 
                 if (InfluenceVolume == Volume.Inside)
                     result.y = transform.position.y + 0.9999f * connectingVector.y;
@@ -112,7 +112,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.x > 0)
                     result.x = transform.position.x + extents.x;
                 else
-                    result.x = transform.position.x - extents.x; ;
+                    result.x = transform.position.x - extents.x;
             }
 
             if (sdfy > 0)
@@ -120,7 +120,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.y > 0)
                     result.y = transform.position.y + extents.y;
                 else
-                    result.y = transform.position.y - extents.y; ;
+                    result.y = transform.position.y - extents.y;
             }
 
             if (sdfz > 0)
@@ -128,7 +128,7 @@ public class CuboidInfluencer : SwarmInfluencer
                 if (connectingVector.z > 0)
                     result.z = transform.position.z + extents.z;
                 else
-                    result.z = transform.position.z - extents.z; ;
+                    result.z = transform.position.z - extents.z;
             }
 
             // In Outside mode each out-of-range axis is placed at 1.0001 of the offset, just

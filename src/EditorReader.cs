@@ -73,8 +73,7 @@ public static class EditorReader
             for (int n = 0; n < swarmInfluences.Items.Count; n++)
             {
                 GameObject influencePair = swarmInfluences.Items[n];
-                RelationPair newRelationPair;
-                newRelationPair = new RelationPair();
+                RelationPair newRelationPair = new RelationPair();
 
                 // The referenced swarm is read from a plain Text label, not an input field, so it
                 // is taken as shown.

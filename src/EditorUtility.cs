@@ -336,12 +336,11 @@ public class EditorUtility
     {
         List<string> numbers = new List<string>();
 
-        int i;
         for (int n = 0; n < input.Length; n++)
         {
             // A run starts at a digit and continues through digits and dots, so "a1.5b-2" yields
             // "1.5" and "-2", and "3." keeps its trailing dot.
-            if (int.TryParse(input[n].ToString(), out i))
+            if (int.TryParse(input[n].ToString(), out _))
             {
                 int begin = n;
                 for (; n < input.Length; n++)
@@ -350,7 +349,7 @@ public class EditorUtility
                     {
                         continue;
                     }
-                    if (!int.TryParse(input[n].ToString(), out i))
+                    if (!int.TryParse(input[n].ToString(), out _))
                     {
                         break;
                     }
@@ -399,8 +398,7 @@ public class EditorUtility
         // leftovers.
         for (int i = 0; i + 1 < numbers.Count; i += 2)
         {
-            Vector2 nextTuple;
-            nextTuple = new Vector2();
+            Vector2 nextTuple = new Vector2();
 
             nextTuple.x = float.Parse(numbers[i], CultureInfo.InvariantCulture);
             nextTuple.y = float.Parse(numbers[i + 1], CultureInfo.InvariantCulture);
@@ -418,8 +416,7 @@ public class EditorUtility
 
         for (int i = 0; i + 2 < numbers.Count; i += 3)
         {
-            Vector3 nextTuple;
-            nextTuple = new Vector3();
+            Vector3 nextTuple = new Vector3();
 
             nextTuple.x = float.Parse(numbers[i], CultureInfo.InvariantCulture);
             nextTuple.y = float.Parse(numbers[i + 1], CultureInfo.InvariantCulture);

@@ -199,8 +199,7 @@ public static class FileReader
             // section is read in order.
             for (; index >= 0; index++, index = KeyIndexInBounds(index, "Relation"))
             {
-                RelationPair newRelationPair;
-                newRelationPair = new RelationPair();
+                RelationPair newRelationPair = new RelationPair();
 
                 List<string> contents = MultiValue(index);
                 // Expects "swarm, relation"; a line with no comma throws on the second index, and

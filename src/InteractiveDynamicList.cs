@@ -70,8 +70,7 @@ public class InteractiveDynamicList : DynamicList
 	
 	public GameObject ActiveItem()
 	{
-		int index;
-		return ActiveItem (out index);
+		return ActiveItem (out _);
 	}
 	
 	/// <summary>

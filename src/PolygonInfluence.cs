@@ -80,10 +80,8 @@ public class PolygonInfluence : InfluenceFunction
         // Social attraction at distance 3.5, between (3, 0.35) and (4, 0.5), gives 0.425.
         float relativeSpacingPosition = (distance - interpolationPoints[0].x) / Mathf.Max(spacingLength, 0.00000001f);
 
-        float interpolationRatio = relativeSpacingPosition;
-
         float deltaStrength = interpolationPoints[1].y - interpolationPoints[0].y;
-        float result = interpolationPoints[0].y + deltaStrength * interpolationRatio;
+        float result = interpolationPoints[0].y + deltaStrength * relativeSpacingPosition;
 
         return result;
     }

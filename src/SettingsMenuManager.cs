@@ -56,7 +56,7 @@ public class SettingsMenuManager : MonoBehaviour
                 if (option.refreshRate == resolution.refreshRate) { sameResolutionSameRefreshRate = true; }
             }
             if (sameResolutionSameRefreshRate) { continue; }
-            ResolutionGroup(resolutions[i]).Add(resolutions[i]);
+            ResolutionGroup(resolution).Add(resolution);
         }
     }
 
@@ -144,9 +144,6 @@ public class SettingsMenuManager : MonoBehaviour
         int i = 0;
         foreach (string key in systemResolutionOptions.Keys) 
         {
-            // Unused here; each group holds at least one mode since a new group always receives
-            // the mode that created it.
-            Resolution resolution = systemResolutionOptions[key][0];
             GameObject resolutionOption = resolutionOptions.Items[i];
             Text text = EditorUtility.FindInChildren(resolutionOption, "Text").GetComponent<Text>();
             text.text = key;

@@ -191,7 +191,6 @@ public class UniqueInputField : InputField
     {
         string[] parts = fullText.Split(splitCharacter);
         hadCounter = false;
-        int counter = -1;
 
         // No counter given
         if (parts.Length == 1)
@@ -201,7 +200,7 @@ public class UniqueInputField : InputField
 
         // int.TryParse also accepts forms like "-2" or " 3", so "name_-2" is treated as having a
         // counter.
-        if (int.TryParse(parts[parts.Length - 1], out counter))
+        if (int.TryParse(parts[parts.Length - 1], out _))
         {
             hadCounter = true;
         }
